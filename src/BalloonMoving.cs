@@ -42,7 +42,8 @@ public class BalloonMoving : MonoBehaviour {
 
 		rigidbody.velocity = new Vector3( moveMultiplier, 0, 0 );
 		
-		if ( Mathf.Abs( transform.position.x - initX ) >= maxX )
+		float offset = transform.position.x - initX;
+		if ( Mathf.Abs( offset ) >= maxX && offset * moveMultiplier > 0 )
 		{
 			moveMultiplier *= -1;
 		}
