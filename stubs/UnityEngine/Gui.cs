@@ -28,7 +28,7 @@ namespace UnityEngine
 	/// <summary>One thing an OnGUI pass drew: its kind, rect and text or texture name.</summary>
 	public record Drawn(string Kind, Rect Rect, string Text)
 	{
-		public override string ToString() => $"{this.Kind} [{this.Rect}] {this.Text}";
+		public override string ToString() => $"{this.Kind} [{this.Rect}] {this.Text?.Replace("\n", "\\n")}";
 	}
 
 	public static class GUI
