@@ -36,8 +36,6 @@ namespace UnityEngine
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => N.Vector3.Lerp(a, b, Mathf.Clamp(t, 0, 1));
-
-		public override string ToString() => $"({this.x:0.##}, {this.y:0.##}, {this.z:0.##})";
 	}
 
 	public struct Quaternion

@@ -2,7 +2,6 @@
 // Nothing is drawn or simulated: they keep what is set, and a sound that starts is reported.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {

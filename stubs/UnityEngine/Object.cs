@@ -49,7 +49,7 @@ namespace UnityEngine
 		public GameObject gameObject;
 
 		public Transform transform => gameObject.transform;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public string tag => gameObject.tag;
 		public Rigidbody rigidbody => gameObject.rigidbody;
 		public Collider collider => gameObject.collider;
 		public Renderer renderer => gameObject.renderer;
@@ -100,10 +100,6 @@ namespace UnityEngine
 			this.transform = new Transform { gameObject = this, name = name };
 			this.components.Add(this.transform);
 			Host.objects.Add(this);
-		}
-
-		public GameObject() : this("New Game Object")
-		{
 		}
 
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
