@@ -46,14 +46,18 @@ public static class Program
 			foreach (Drawn d in Host.Gui)
 				Console.WriteLine("  " + d);
 		else if (w[0] == "drag" && w.Length >= 6)
-		{
-			float x1 = F(at), y1 = F(at + 1), x2 = F(at + 2), y2 = F(at + 3);
-			Host.Press(string.Join(" ", w[1..at]), x1, y1);
-			for (int i = 1; i <= 10 && (x1 != x2 || y1 != y2); i++)
-				Host.Move(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
-			Host.Release();
-		}
+			Drag(string.Join(" ", w[1..at]), F(at), F(at + 1), F(at + 2), F(at + 3));
 		else
 			throw new FormatException();
+	}
+
+	/// <summary>Presses on the named object at x1 y1, moves to x2 y2 over ten frames and releases;
+	/// the same point twice clicks it.</summary>
+	public static void Drag(string name, float x1, float y1, float x2, float y2)
+	{
+		Host.Press(name, x1, y1);
+		for (int i = 1; i <= 10 && (x1 != x2 || y1 != y2); i++)
+			Host.Move(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
+		Host.Release();
 	}
 }

@@ -33,19 +33,9 @@ public abstract class Play
 
 	protected static bool Heard(string line) => Host.Reports.Contains(line);
 
-	protected static void Drag(string name, float x1, float y1, float x2, float y2)
-	{
-		Host.Press(name, x1, y1);
-		for (int i = 1; i <= 10; i++)
-			Host.Move(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
-		Host.Release();
-	}
+	protected static void Drag(string name, float x1, float y1, float x2, float y2) => Program.Drag(name, x1, y1, x2, y2);
 
-	protected static void Lever()
-	{
-		Host.Press("lever", 0, 0);
-		Host.Release();
-	}
+	protected static void Lever() => Program.Drag("lever", 0, 0, 0, 0);
 
 	/// <summary>Pitches the catapult up by six degrees, winds the arm down and pulls the lever: a
 	/// stone so aimed lands on the first TNT barrel, between the goblins.</summary>
