@@ -44,6 +44,11 @@ public class MenuTests : Play
 		Host.Click(x, 10 + bw / 2);
 		Assert.Equal(1, PlayerPrefs.GetInt("soundOn"));
 		Assert.Equal(0, AudioListener.volume);
+		Host.Wait(5);
+		Application.LoadLevel("menu");
+		Host.Wait(0.1f);
+		Assert.True(Drew("soundOff"));
+		Assert.Equal(0, AudioListener.volume);
 		Host.Click(x, 20 + 1.5f * bw);
 		Host.Click(676, 305);
 		Host.Click(676, 365);

@@ -138,6 +138,7 @@ public class PropTests : Play
 		Assert.False(pointers[2].enabled);
 
 		Start("stage 1", "stage 1=2");
+		Assert.False(Drew("texture"));
 		Assert.Null(Find("tutorial").GetComponent<Tutorial>());
 		Assert.Null(Find("pointer1"));
 	}

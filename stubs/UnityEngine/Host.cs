@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,7 +18,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, (string name, Action build)> scenes = new Dictionary<string, (string, Action)>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static readonly List<(MonoBehaviour owner, IEnumerator routine, float resume)> coroutines = new List<(MonoBehaviour, IEnumerator, float)>();
-		internal static readonly Stopwatch clock = Stopwatch.StartNew();
 		internal static string pendingLoad;
 		internal static float now, delta, frameTime, fixedTime;
 		internal static Vector3 mouse, lastMouse;
@@ -65,7 +63,6 @@ namespace UnityEngine
 			HasQuit = false;
 			AudioListener.volume = 1;
 			Random.generator = new System.Random(seed);
-			clock.Restart();
 			PrefsFile = prefsFile;
 			PlayerPrefs.Load(prefsFile);
 		}
@@ -124,7 +121,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>One frame of 1/60 s: Start, fixed steps with the physics, mouse messages, Update,
-		/// coroutines, OnGUI, then what was destroyed leaves and a pending LoadLevel is carried out.</summary>
+		/// coroutines, what was destroyed leaves, OnGUI, what OnGUI destroyed leaves and a pending
+		/// LoadLevel is carried out.</summary>
 		public static void Frame()
 		{
 			RunStarts();
@@ -147,15 +145,14 @@ namespace UnityEngine
 				if (c.owner != null)
 					StartCoroutine(c.owner, c.routine);
 			}
+			RemoveDestroyed();
 			drawn.Clear();
 			Send("OnGUI");
 			mouseDown = mouseUp = pressStarted = false;
 			click = null;
 			key = KeyCode.None;
 			lastMouse = mouse;
-			foreach (Object o in destroyQueue.ToList())
-				Remove(o);
-			destroyQueue.Clear();
+			RemoveDestroyed();
 			if (pendingLoad != null)
 			{
 				string name = pendingLoad;
@@ -202,6 +199,13 @@ namespace UnityEngine
 			Physics.ignored.Clear();
 			Physics.contacts.Clear();
 			pressed = null;
+		}
+
+		static void RemoveDestroyed()
+		{
+			foreach (Object o in destroyQueue.ToList())
+				Remove(o);
+			destroyQueue.Clear();
 		}
 
 		static void Remove(Object o)
@@ -301,7 +305,8 @@ namespace UnityEngine
 	{
 		public static float time => Host.now;
 		public static float deltaTime => Host.delta;
-		public static float realtimeSinceStartup => (float)Host.clock.Elapsed.TotalSeconds;
+		/// <summary>The time the host has played since Reset.</summary>
+		public static float realtimeSinceStartup => Math.Max(Host.frameTime, Host.now);
 	}
 
 	public static class Screen
