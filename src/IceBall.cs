@@ -46,7 +46,7 @@ public class IceBall : Projectile
 			foreach (Collider col in hits)
 			{
 				if (col.gameObject.GetComponent<IceCube>() != null) continue;
-				if (col.tag.Equals("vagon")) return;
+				if (col.tag.Equals("vagon")) continue;
 				if (col.rigidbody == null || 
 					col.tag.Equals("projectile") ||
 					col.tag.Equals("goblin") ||

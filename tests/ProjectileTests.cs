@@ -57,8 +57,11 @@ public class ProjectileTests : Play
 			SetShots("4");
 			Place("crate", 0, 0.5f, -12);
 			Place("balloon", 4, 12, -10);
+			Place("cart", 8, 0.5f, -12);
 		});
 		ClickInFlight();
+		Assert.True(Heard("sound ice ball 0"));
+		Assert.Single(Find("cart").transform.GetChild(0).gameObject.GetComponents<IceCube>());
 		Assert.NotNull(Get<IceCube>("crate"));
 		Assert.Equal("freezeTexture", Get<Renderer>("crate").material.mainTexture.name);
 		Assert.Null(Get<Balloon>("balloon"));
