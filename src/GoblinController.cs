@@ -103,7 +103,7 @@ public class GoblinController : MonoBehaviour {
 
 	private void Speak()
 	{
-		int whatOne = 2 + UnityEngine.Random.Range(0, audios.Length - 3);
+		int whatOne = 2 + UnityEngine.Random.Range(0, audios.Length - 2);
 		PlaySound(whatOne);
 	}
 
@@ -160,7 +160,7 @@ public class GoblinController : MonoBehaviour {
 		{
 			goDead();
 		}
-		else if (!col.gameObject.tag.Equals("terrain"))
+		else if (!col.gameObject.tag.Equals("terrain") && col.rigidbody != null)
 		{
 			Vector3 colVel = col.rigidbody.velocity;
 			

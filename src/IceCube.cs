@@ -30,10 +30,10 @@ public class IceCube : MonoBehaviour
 	{
 		if (mustDestroy)
 		{
-			Instantiate(particles, transform.position, Quaternion.identity);
-			particles.playOnAwake = true;
-			particles.loop = false;
-			particles.Play();
+			ParticleSystem effect = Instantiate(particles, transform.position, Quaternion.identity) as ParticleSystem;
+			effect.playOnAwake = true;
+			effect.loop = false;
+			effect.Play();
 			audioContainer.PlayIceBreak();
 			Destroy(gameObject);
 		}
@@ -59,7 +59,7 @@ public class IceCube : MonoBehaviour
 				mustDestroy = true;
 			}
 		}
-		else
+		else if (col.rigidbody != null)
 		{
 			Vector3 vel = col.rigidbody.velocity;
 			

@@ -107,7 +107,7 @@ public class PrincessControl : MonoBehaviour {
 		{
 			goDead();
 		}
-		else if(!col.gameObject.tag.Equals("terrain"))
+		else if(!col.gameObject.tag.Equals("terrain") && col.rigidbody != null)
 		{
 			v = col.rigidbody.velocity;
 			if(v.magnitude*col.rigidbody.mass>30)

@@ -113,7 +113,7 @@ public class TntBarrel : MonoBehaviour {
 			return;
 		}
 		
-		if(col.rigidbody.velocity.magnitude <= 5){
+		if(col.rigidbody == null || col.rigidbody.velocity.magnitude <= 5){
 			return;
 		}
 		

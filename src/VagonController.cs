@@ -39,8 +39,8 @@ public class VagonController : MonoBehaviour {
 			EndIt();
 			return;
 		}
-		velocity.x = velocityX;
-		rigidbody.velocity = velocity * goRight;
+		velocity.x = velocityX * goRight;
+		rigidbody.velocity = velocity;
 
 		float angle = 5f;
 		if (goRight > 0) angle = -5f;

@@ -219,6 +219,7 @@ public class WheelControl : MonoBehaviour {
 				} else if (Time.time - this.lastShotTime > TIME_DELAY) {
 					this.lState.finished = true;
 					this.lState.failed = true;
+					this.endTime = Time.time;
 				}
 			}
 		} else if (AreThereAliveGoblins () && this.projectileIndex >= this.projectileTypeIndeces.Length) {

@@ -96,6 +96,9 @@ public class PropTests : Play
 		Assert.NotEqual(0, tire.localEulerAngles.y);
 		Host.Wait(1);
 		Assert.Equal(-1, Get<VagonController>("cart").goRight);
+		Place("cart", At("cart").x, 2, -30);
+		Host.Wait(0.7f);
+		Assert.Equal(0.5f, At("cart").y, 1);
 		Place("crate", At("cart").x, 0.5f, -30);
 		Host.Frame();
 		Assert.Null(Get<VagonController>("cart"));
