@@ -108,8 +108,8 @@ public class TerrainControl : MonoBehaviour
     void UpdatePosition()
     {
 		float CAMERA_RATIO = 5.0f;
-        float mouseX = Mathf.Clamp((float)Input.GetAxis("Mouse X"), -1, 1);
-        float mouseY = Mathf.Clamp((float)Input.GetAxis("Mouse Y"), -1, 1);
+        float mouseX = Mathf.Clamp(Input.GetAxis("Mouse X"), -1, 1);
+        float mouseY = Mathf.Clamp(Input.GetAxis("Mouse Y"), -1, 1);
 		
 		mouseX *= CAMERA_RATIO;
 		mouseY *= CAMERA_RATIO;
@@ -121,16 +121,16 @@ public class TerrainControl : MonoBehaviour
 
 
         translation.x -= mouseX;
-        translation.z -= Mathf.Cos((float)angle * Mathf.Deg2Rad) * mouseY;
+        translation.z -= Mathf.Cos(angle * Mathf.Deg2Rad) * mouseY;
 
         if (translation.x < -40f)
-            translation.x = Mathf.Lerp(translation.x, (float) - 40f, Time.deltaTime * 50.0f);
+            translation.x = Mathf.Lerp(translation.x, -40f, Time.deltaTime * 50.0f);
         else if (translation.x > 550f)
-            translation.x = Mathf.Lerp(translation.x,(float)550f, Time.deltaTime * 50.0f);
+            translation.x = Mathf.Lerp(translation.x,550f, Time.deltaTime * 50.0f);
         if (translation.z < -80f)
-            translation.z = Mathf.Lerp(translation.z, (float)-80f, Time.deltaTime * 50.0f);
+            translation.z = Mathf.Lerp(translation.z, -80f, Time.deltaTime * 50.0f);
         else if (translation.z > 550f)
-            translation.z = Mathf.Lerp(translation.z,(float) 550f, Time.deltaTime * 50.0f);
+            translation.z = Mathf.Lerp(translation.z,550f, Time.deltaTime * 50.0f);
 
         Camera.main.transform.position = translation;
     }
