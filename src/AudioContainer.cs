@@ -45,9 +45,9 @@ public class AudioContainer : MonoBehaviour
 		}
 		else
 		{
-			int range = 8 + whatOne;
-			if (audios[range].isPlaying) return;
-			audios[range].Play();
+			int index = 8 + whatOne;
+			if (audios[index].isPlaying) return;
+			audios[index].Play();
 		}
 	}
 

@@ -20,7 +20,7 @@ public class GoblinController : MonoBehaviour {
 
 	private AudioSource[] audios;
 	
-	private AudioSource idx;
+	private AudioSource currentAudio;
 
 	private bool talked;
 
@@ -45,7 +45,7 @@ public class GoblinController : MonoBehaviour {
 
 		audios = gameObject.GetComponents<AudioSource>();
 
-		idx = audios[0];
+		currentAudio = audios[0];
 
 		talked = false;
 
@@ -109,9 +109,9 @@ public class GoblinController : MonoBehaviour {
 
 	private void PlaySound(int id)
 	{
-		if (idx.isPlaying) idx.Stop();
-		idx = audios[id];
-		idx.Play();
+		if (currentAudio.isPlaying) currentAudio.Stop();
+		currentAudio = audios[id];
+		currentAudio.Play();
 	}
 	
 	private void Mock()

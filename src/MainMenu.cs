@@ -85,8 +85,8 @@ public class MainMenu : MonoBehaviour {
 			
 			// Unset defaults to 1, so a fresh install shows "INVERTED CONTROL OFF", and a click
 			// stores -1.
-			int accelerometer = PlayerPrefs.GetInt ("inverted", 1);
-			if (accelerometer == -1) {
+			int inverted = PlayerPrefs.GetInt ("inverted", 1);
+			if (inverted == -1) {
 				if (GUI.Button (new Rect (x2, y + 60, width, height), "INVERTED\nCONTROL ON")) {
 					PlayerPrefs.SetInt ("inverted", 1);
 					PlayerPrefs.Save ();
