@@ -64,12 +64,12 @@ public class MenuCamera : MonoBehaviour
 		levelPage = 0;
 		state = STATE_MAINMENU;
 
-		numOfLevels = 75;
+		numOfLevels = WheelControl.FINAL_STAGE_NUMBER;
 
 		levels = new Level[numOfLevels];
 
 		levels[0] = new Level();
-		int l = PlayerPrefs.GetInt("stage "+1, 0);
+		int l = PlayerPrefs.GetInt("stage "+1, Level.UNLOCKED);
 		levels[0].state = l;
 		levels[0].texture = GetTextoreForLevelState(l);
 
@@ -77,7 +77,7 @@ public class MenuCamera : MonoBehaviour
 		{
 			levels[i] = new Level();
 			string tmpKey = "stage "+(i+1);
-			l = PlayerPrefs.GetInt(tmpKey, -1);
+			l = PlayerPrefs.GetInt(tmpKey, Level.LOCKED);
 			levels[i].state = l;
 			levels[i].texture = GetTextoreForLevelState(l);
 		}
@@ -99,13 +99,13 @@ public class MenuCamera : MonoBehaviour
 	{
 		switch(lstate)
 		{
-		case -1:
+		case Level.LOCKED:
 			return locked;
-		case 0:
+		case Level.UNLOCKED:
 			return unlocked;
-		case 1:
+		case Level.BROWNZE:
 			return brownse;
-		case 2:
+		case Level.SILVER:
 			return silver;
 		default:
 			return gold;
@@ -261,7 +261,7 @@ public class MenuCamera : MonoBehaviour
 				for(int k=0; k<5; k++)
 				{
 
-					if(levels[lvl].state==-1)
+					if(levels[lvl].state==Level.LOCKED)
 					{
 						if(GUILayout.Button(levels[lvl].texture))
 						{

@@ -7,7 +7,7 @@ public class Tutorial : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		if(PlayerPrefs.GetInt(Application.loadedLevelName, 0) == 0){
+		if(PlayerPrefs.GetInt(Application.loadedLevelName, Level.UNLOCKED) == Level.UNLOCKED){
 			return;
 		}
 		

@@ -27,7 +27,7 @@ public class Tutorial1 : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		if(PlayerPrefs.GetInt(Application.loadedLevelName, 0) != 0){
+		if(PlayerPrefs.GetInt(Application.loadedLevelName, Level.UNLOCKED) != Level.UNLOCKED){
 			Destroy(pointer1);
 			Destroy(pointer2);
 			Destroy(pointer3);

@@ -165,7 +165,7 @@ public class WheelControl : MonoBehaviour {
 		this.lState.won = true;
 		// Keyed by scene name: 3 is gold, 2 silver and 1 bronze; an unlocked but unwon stage holds
 		// 0. Only a better result overwrites the saved value.
-		int savedState = PlayerPrefs.GetInt (Application.loadedLevelName, 0);
+		int savedState = PlayerPrefs.GetInt (Application.loadedLevelName, Level.UNLOCKED);
 		int wonState = GetCurrentWonState ();
 		if (savedState < wonState) {
 			PlayerPrefs.SetInt (Application.loadedLevelName, wonState);
@@ -187,8 +187,8 @@ public class WheelControl : MonoBehaviour {
 		int nextStage = int.Parse (Application.loadedLevelName.Split (' ')[1]) + 1;
 		if (nextStage <= FINAL_STAGE_NUMBER) {
 			string key = "stage " + nextStage;
-			if (PlayerPrefs.GetInt (key, -1) == -1) {
-				PlayerPrefs.SetInt (key, 0);
+			if (PlayerPrefs.GetInt (key, Level.LOCKED) == Level.LOCKED) {
+				PlayerPrefs.SetInt (key, Level.UNLOCKED);
 			}
 		}
 		PlayerPrefs.Save ();
@@ -326,10 +326,10 @@ public class WheelControl : MonoBehaviour {
 	/// </summary>
 	int GetCurrentWonState () {
 		if (this.projectileIndex <= this.goldLimit)
-			return 3;
+			return Level.GOLD;
 		if (this.projectileIndex <= this.silverLimit)
-			return 2;
-		return 1;
+			return Level.SILVER;
+		return Level.BROWNZE;
 	}
 
 	void OnMouseDown () {
